@@ -13,12 +13,11 @@ public class EnemySpawner : MonoBehaviour
     IEnemyBuilder     _enemyBuilder;
     IEnemyDelegate    _enemyDelegate;
 
-    List<EnemyType> _enemiesToSpawnList;
+    List<EnemyType> _enemiesToSpawnList = new List<EnemyType>();
 
     // Use this for initialization
     void Start()
     {
-        _enemiesToSpawnList = new List<EnemyType>();
         // Without a keeper the builder stays null and the first SpawnEnemy call will throw.
         if (_movePointsKeeper != null)
             _enemyBuilder = new EnemyBuilder(_movePointsKeeper, new Vector3(transform.position.x, transform.position.y, 0.0f));

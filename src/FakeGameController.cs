@@ -41,8 +41,8 @@ public class FakeGameController : MonoBehaviour, ILevelBuilderDelegate, IEnemyDe
     public void StartGame()
     {
         // Get all enemies spawners
-        EnemySpawner[] spawners = FindObjectsOfType<EnemySpawner>();
-        foreach (EnemySpawner enemy in spawners)
+        _enemySpawners = FindObjectsOfType<EnemySpawner>();
+        foreach (EnemySpawner enemy in _enemySpawners)
         {
             enemy.SetEnemyDelegate(this);
             enemy.RemoveArrow();
@@ -106,8 +106,6 @@ public class FakeGameController : MonoBehaviour, ILevelBuilderDelegate, IEnemyDe
     void StartNextWave()
     {
         TowerController.sShotsWithSoundWhileLastMoment = 0;
-        // _enemySpawners is only assigned here when it is non-null, so StartNextWave does nothing
-        // unless the field is set elsewhere.
         if (_enemySpawners != null)
         {
             Wave wave = _waveBuilder.CreateWave(1);

@@ -749,6 +749,7 @@ public class GameController : MonoBehaviour, ILevelBuilderDelegate, IEnemyDelega
             }
             else
             {
+                DiselectTower();
                 _interfaceController.CancelBuildButton();
                 if (_tutorialState != 2)
                 {

@@ -1,0 +1,9 @@
+/// <summary>
+/// Values are the level file's cell codes; 111 to 144 are cells holding a tower from the file.
+/// </summary>
+public enum BlockType
+{
+    None = 0,
+    shared111 = 111,
+    shared144 = 144
+}

@@ -1,0 +1,15 @@
+/// <summary>
+/// The values that GameData saves or derives.
+/// </summary>
+public enum DataKey
+{
+    LevelFinished,
+    TotalStars,
+    TowerOpened,
+    UpgradeOpened,
+    DeveloperRateUsShowed,
+    DeveloperCommunityJoinShowed,
+    NoAd,
+    SoundOn,
+    LevelStars
+}

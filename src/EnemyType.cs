@@ -1,0 +1,9 @@
+public enum EnemyType
+{
+    Normal,
+    Fast,
+    Slow,
+    Boss,
+    NormalWhileStrong,
+    Strong
+}

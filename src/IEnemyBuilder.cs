@@ -1,0 +1,4 @@
+public interface IEnemyBuilder
+{
+    void CreateEnemy(EnemyType type, int health, bool flag, IEnemyDelegate enemyDelegate);
+}

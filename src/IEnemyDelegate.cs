@@ -1,0 +1,6 @@
+public interface IEnemyDelegate
+{
+    void EnemyGone();
+    void EnemyDead();
+    void EnemyStart();
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface ILevelBuilderDelegate
+{
+    void LevelBuildingFinished();
+    void TowerWasBuilt(ITower tower, Vector2Int gridPosition);
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface ILevelGridDelegate
+{
+    void GridClicked(Vector3 position, Vector2Int gridPosition, BlockType type);
+    void GridClickedOutside();
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface ILevelGridGeneratable
+{
+    void GenerateGrid(Vector2Int size);
+    void FillCell(Vector2Int rowColumn, int cellCode);
+}

@@ -1,0 +1,5 @@
+public interface IWavesBuilder
+{
+    Wave CreateWave(int waveNumber);
+    int GetMaxWave();
+}

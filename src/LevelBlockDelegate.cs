@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface LevelBlockDelegate
+{
+    GameObject LevelBlockClicked();
+    void CancelModeLevelBlockClicked();
+}

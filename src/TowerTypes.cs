@@ -1,0 +1,8 @@
+public enum TowerTypes
+{
+    None,
+    Simple,
+    Sniper,
+    Frost,
+    Rocket
+}
