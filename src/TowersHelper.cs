@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class TowersHelper : MonoBehaviour
 {
-    public const int MaxTowerLevel = 5;
+    private const int MaxTowerLevel = 5;
 
     // By tower type, None first.
     private static readonly int[] FirstLevelPrices = { 0, 50, 80, 70, 120 };
