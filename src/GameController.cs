@@ -262,6 +262,11 @@ public class GameController : MonoBehaviour, ILevelBuilderDelegate, IEnemyDelega
     /// </summary>
     void StartFirstWave()
     {
+        // A second tower bought before the first wave starts has invoked this again.
+        if (_gameStarted)
+        {
+            return;
+        }
         if (_onePathPerWaveMode)
         {
             _enemySpawners[0].RemoveArrow();

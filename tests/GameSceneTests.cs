@@ -24,15 +24,15 @@ public class GameSceneTests : GameTest
         Assert.True(Towers.Single().IsActivated());
         Assert.Equal(65, Gold);
         Assert.False(Shown("StartHint") || Shown("Hint2") || Shown("TowersPanel"));
+
+        // Tapping the preview buys it; the first wave starts once, half a second after.
+        Run(taps[1], "click Simple", taps[1]);
+        Assert.Equal(15, Gold);
+        Assert.True(Towers.All(t => t.IsActivated()));
         Run("wait 0.4");
         Assert.Equal("0/8", Text("Wave"));
         Run("wait 0.2");
         Assert.Equal("1/8", Text("Wave"));
-
-        // Tapping the preview buys it; tapping outside closes the panels.
-        Run(taps[1], "click Simple", taps[1]);
-        Assert.Equal(15, Gold);
-        Assert.True(Towers.All(t => t.IsActivated()));
         Run(taps[0], "tap 20 20");
         Assert.False(Shown("TowerPanel"));
     }
