@@ -41,12 +41,13 @@ public static class Scenes
         GameObject levelSelectPanel = Make("LevelSelectPanel", canvas, false);
         Set(levelSelectPanel.AddComponent<HideByBackButton>(), "_gameObjectToShow", mainMenuPanel);
         LevelButtonController[] levelButtons = new LevelButtonController[60];
+        Transform page = null;
         for (int index = 0; index < levelButtons.Length; index++)
         {
             if (index % 15 == 0)
-                Make("Page" + (index / 15 + 1), levelSelectPanel.transform);
+                page = Make("Page" + (index / 15 + 1), levelSelectPanel.transform).transform;
             int level = index + 1;
-            Button button = ButtonWith("Level" + level, levelSelectPanel.transform.Find("Page" + (index / 15 + 1)), () => menu.LevelButton(level));
+            Button button = ButtonWith("Level" + level, page, () => menu.LevelButton(level));
             button.gameObject.AddComponent<Image>();
             Transform locked = Make("Locked", button.transform).transform;
             Label("Text", locked, "");

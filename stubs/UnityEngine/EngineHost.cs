@@ -173,8 +173,7 @@ namespace UnityEngine
         static bool IsChildOf(Transform transform, Transform parent) =>
             transform.parent != null && (transform.parent == parent || IsChildOf(transform.parent, parent));
 
-        static IEnumerable<MonoBehaviour> Behaviours() =>
-            objects.Where(o => o.ActiveInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>());
+        static IEnumerable<MonoBehaviour> Behaviours() => Find(typeof(MonoBehaviour)).Cast<MonoBehaviour>();
 
         static bool Alive(MonoBehaviour behaviour) => !behaviour.destroyed && behaviour.gameObject.ActiveInHierarchy;
 
