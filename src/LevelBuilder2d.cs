@@ -302,6 +302,7 @@ public class LevelBuilder2d : MonoBehaviour {
 				EnemySpawner spawner = startPointGO.GetComponent<EnemySpawner>();
 
 				roadBeforeStartPoint.transform.parent = objectCreated.transform;
+				startPointGO.transform.parent = objectCreated.transform;
 				break;
 
 			//Конечная точка
@@ -315,6 +316,7 @@ public class LevelBuilder2d : MonoBehaviour {
 				_endPointPositions[objectType - 20] = currentPosition;
 
 				roadBeforeEndPoint.transform.parent = objectCreated.transform;
+				endPointGO.transform.parent = objectCreated.transform;
 
 				_endPointsCount++;
 				break;

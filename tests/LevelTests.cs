@@ -114,5 +114,7 @@ public class LevelTests : GameTest
         Assert.Equal(CellCentre(LevelReader.GetLevelData(99), 0, 0), block.position);
         TowerController tower = builder.BuildCell(123, new Vector2Int(1, 1)).transform.GetComponentInChildren<TowerController>();
         Assert.True(tower.GetTowerType() == TowerTypes.Sniper && tower.GetLevel() == 3 && tower.IsActivated());
+        Assert.NotNull(builder.BuildCell(10, new Vector2Int(2, 2)).transform.GetComponentInChildren<EnemySpawner>());
+        Assert.NotNull(builder.BuildCell(21, new Vector2Int(3, 3)).transform.GetComponentInChildren<EndPoint>());
     }
 }
