@@ -16,7 +16,7 @@ public class FakeGameController : MonoBehaviour, ILevelBuilderDelegate, IEnemyDe
     // Wave builder
     private IWavesBuilder _waveBuilder;
 
-    #region MonoBehowiur Methods
+    #region MonoBehaviour Methods
 
     // Use this for initialization
     void Start()

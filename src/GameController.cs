@@ -61,7 +61,7 @@ public class GameController : MonoBehaviour, ILevelBuilderDelegate, IEnemyDelega
     /// </summary>
     private int _tutorialState; // 1: level 1 first tap; 2: level 2 tower panel
     private bool _pauseAdWasShowed;
-    #region MonoBehowiur Methods
+    #region MonoBehaviour Methods
     /// <summary>
     /// Static so it survives the scene reload used for restart and next level.
     /// </summary>
