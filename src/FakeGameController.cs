@@ -42,10 +42,10 @@ public class FakeGameController : MonoBehaviour, ILevelBuilderDelegate, IEnemyDe
     {
         // Get all enemies spawners
         _enemySpawners = FindObjectsOfType<EnemySpawner>();
-        foreach (EnemySpawner enemy in _enemySpawners)
+        foreach (EnemySpawner spawner in _enemySpawners)
         {
-            enemy.SetEnemyDelegate(this);
-            enemy.RemoveArrow();
+            spawner.SetEnemyDelegate(this);
+            spawner.RemoveArrow();
         }
 
         // Waves come from a wave builder for level 0, not for the level being shown.

@@ -103,13 +103,12 @@ public class GameController : MonoBehaviour, ILevelBuilderDelegate, IEnemyDelega
         int levelFinished = GameData.GetData(DataKey.LevelFinished);
         bool rateScreenLevelCheck = levelFinished >= 10;
 
-        // True while the screen has not yet been shown; the name is the inverse of its value.
-        bool rateScreenShowed = GameData.GetData(DataKey.DeveloperRateUsShowed) == 0;
+        bool rateScreenNotShowed = GameData.GetData(DataKey.DeveloperRateUsShowed) == 0;
         // At most one screen is shown per level start, and the rate screen always comes before the
         // community screen.
         if (rateScreenLevelCheck)
         {
-            if (rateScreenShowed)
+            if (rateScreenNotShowed)
             {
                 _developerRateUsScreen.SetActive(true);
                 GameData.SetData(DataKey.DeveloperRateUsShowed, 1);
@@ -117,8 +116,8 @@ public class GameController : MonoBehaviour, ILevelBuilderDelegate, IEnemyDelega
             else if (Application.systemLanguage == SystemLanguage.Russian)
             {
                 bool communityScreenShowConditions = levelFinished >= 30;
-                bool communityScreenShowed = GameData.GetData(DataKey.DeveloperCommunityJoinShowed) == 0;
-                if (communityScreenShowConditions && communityScreenShowed)
+                bool communityScreenNotShowed = GameData.GetData(DataKey.DeveloperCommunityJoinShowed) == 0;
+                if (communityScreenShowConditions && communityScreenNotShowed)
                 {
                     _developerCommunityJoinScreen.SetActive(true);
                     GameData.SetData(DataKey.DeveloperCommunityJoinShowed, 1);
@@ -181,14 +180,14 @@ public class GameController : MonoBehaviour, ILevelBuilderDelegate, IEnemyDelega
         // point.
         _spawnPointsCount = _enemySpawners.Length;
         int index = 0;
-        foreach (EnemySpawner enemy in _enemySpawners)
+        foreach (EnemySpawner spawner in _enemySpawners)
         {
-            enemy.SetEnemyDelegate(this);
+            spawner.SetEnemyDelegate(this);
             // In one-path mode only the first spawner keeps its arrow, because it gets the first
             // wave.
             if (_onePathPerWaveMode && index >= 1)
             {
-                enemy.ForceRemoveArrow();
+                spawner.ForceRemoveArrow();
             }
             ++index;
         }
@@ -273,9 +272,9 @@ public class GameController : MonoBehaviour, ILevelBuilderDelegate, IEnemyDelega
         }
         else
         {
-            foreach (EnemySpawner enemy in _enemySpawners)
+            foreach (EnemySpawner spawner in _enemySpawners)
             {
-                enemy.RemoveArrow();
+                spawner.RemoveArrow();
             }
         }
 
@@ -482,7 +481,7 @@ public class GameController : MonoBehaviour, ILevelBuilderDelegate, IEnemyDelega
 
             int enemyHealth = wave.enemyHealth;
             int normalPartHealth = 0;
-            int strongPathHealth = 0;
+            int strongPartHealth = 0;
             EnemyType normalPartType = EnemyType.Normal;
             EnemyType strongPartType = EnemyType.Normal;
             switch(wave.type)
@@ -500,9 +499,9 @@ public class GameController : MonoBehaviour, ILevelBuilderDelegate, IEnemyDelega
             // Strong-part health is shown only for mixed wave types.
             if (strongPartType != EnemyType.Normal)
             {
-                strongPathHealth = (int)(enemyHealth * Constants.GetEnemyHealthMultipler(strongPartType, wave.defaultEnemiesCount));
+                strongPartHealth = (int)(enemyHealth * Constants.GetEnemyHealthMultipler(strongPartType, wave.defaultEnemiesCount));
             }
-            _interfaceController.SetWave(_currentWave, _maxWave, normalPartHealth, normalPartType, strongPathHealth, strongPartType);
+            _interfaceController.SetWave(_currentWave, _maxWave, normalPartHealth, normalPartType, strongPartHealth, strongPartType);
         }
         else
         {
@@ -562,12 +561,12 @@ public class GameController : MonoBehaviour, ILevelBuilderDelegate, IEnemyDelega
             int nextLevel = _selectedTower.GetLevel() + 1;
             float attackDamage = _selectedTower.GetAttackDamage();
             float attackDelay = _selectedTower.GetAttackDelay();
-            float slowRation = _selectedTower.GetSlowRatio();
+            float slowRatio = _selectedTower.GetSlowRatio();
             int sellPrice = TowersHelper.GetSellPrice(_selectedTower.GetTowerType(), _selectedTower.GetLevel());
             towerPrice = TowersHelper.GetPrice(_selectedTower.GetTowerType(), nextLevel);
 
             _interfaceController.ShowCurrentTowerPanelWithUpgradePrice(towerPrice, sellPrice,
-                                                                       attackDamage, attackDelay, slowRation);
+                                                                       attackDamage, attackDelay, slowRatio);
             if (_tutorialState == 2)
             {
                 _tutorialState = 0;
