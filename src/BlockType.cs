@@ -4,6 +4,6 @@
 public enum BlockType
 {
     None = 0,
-    shared111 = 111,
-    shared144 = 144
+    FirstTower = 111,
+    LastTower = 144
 }

@@ -715,8 +715,8 @@ public class GameController : MonoBehaviour, ILevelBuilderDelegate, IEnemyDelega
     #region ILevelGridDelegate methods
     public void GridClicked(Vector3 position, Vector2Int gridPosition, BlockType type)
     {
-        // Towers can be placed only on empty cells and the shared111 to shared144 block range.
-        if (type == BlockType.None || (type >= BlockType.shared111 && type <= BlockType.shared144))
+        // Towers can be placed only on empty cells and the FirstTower to LastTower block range.
+        if (type == BlockType.None || (type >= BlockType.FirstTower && type <= BlockType.LastTower))
         {
             ITower tower = _gameObjectsGrid[gridPosition.x, gridPosition.y];
             if (tower != null && tower.IsGameObjectActive())// in building mode GameObject always is active
