@@ -95,7 +95,7 @@ public class GameController : MonoBehaviour, ILevelBuilderDelegate, IEnemyDelega
         // Ad objects are looked up only when ads have not been turned off; _admobHelper stays null
         // otherwise, and every ad call checks for that.
         if (GameData.GetData(DataKey.NoAd) != 1)
-            _admobHelper = GameObject.Find("AdMobHelper").gameObject.GetComponent<AdMobHelper>();
+            _admobHelper = GameObject.Find("AdMobHelper").GetComponent<AdMobHelper>();
 
         //
         // Rate us & Join community screens
@@ -438,10 +438,7 @@ public class GameController : MonoBehaviour, ILevelBuilderDelegate, IEnemyDelega
 
     private void SetupInterfaceWavesPanel()
     {
-        Wave wave = _waveBuilder.CreateWave(1);
-        int enemyHealth = wave.enemyHealth;
-        // Shows only the wave count before the first wave; the sample wave's health is not
-        // displayed.
+        // Shows only the wave count before the first wave.
         _interfaceController.SetWave(0, _maxWave, 0, EnemyType.Normal, 0, EnemyType.Normal);
     }
 

@@ -53,9 +53,6 @@ public class LevelBuilder2d : MonoBehaviour {
 		_gridSize = new Vector2Int(field[0].cells.Length, field.Length);	
 		LevelGrid.GenerateGrid(_gridSize);
 
-		float cameraHeight = Camera.main.orthographicSize * 2;
-		float cameraHeightInUnits = cameraHeight / Screen.height * Screen.width;
-
 		// Centres the grid on the origin: a 6x4 field starts at (-3, 2), and cell (row 0, col 0)
 		// lands at (-2.5, 1.5).
 		_levelPosition = new Vector2(-_gridSize.x / 2f, _gridSize.y / 2f);
@@ -190,7 +187,7 @@ public class LevelBuilder2d : MonoBehaviour {
 			case 10:
 			case 11:
 				// Set the correct rotation, depending on the direction of the first move point
-				Vector2 firstMovePoint = (Vector2)pathFinder.GetMovePoint(1);
+				Vector2 firstMovePoint = pathFinder.GetMovePoint(1);
 				int direction;
 
 				// Direction n rotates the marker by 90*n degrees: 0 when the next point is below,
@@ -218,11 +215,11 @@ public class LevelBuilder2d : MonoBehaviour {
 			case 20:
 			case 21:
 				// Set the correct rotation, depending on the direction of the last move point
-				Vector2 preLastMovePoint = (Vector2)pathFinder.GetLastMovePoint();
+				Vector2 preLastMovePoint = pathFinder.GetLastMovePoint();
 				// If the last move point sits on this end cell, the one before it gives the
 				// direction of arrival.
 				if (preLastMovePoint.x == currentPosition.x && preLastMovePoint.y == currentPosition.y) {
-					preLastMovePoint = (Vector2)pathFinder.GetPreLastMovePoint();
+					preLastMovePoint = pathFinder.GetPreLastMovePoint();
 				}
 
 				int direction2;
@@ -242,7 +239,6 @@ public class LevelBuilder2d : MonoBehaviour {
 				objectCreated = Instantiate(road, currentPosition, Quaternion.identity);
 
 				GameObject endPointGO = Instantiate(endPoint, currentPosition, Quaternion.Euler(new Vector3(0, 0, 90 * direction2)));
-				EndPoint point = endPointGO.GetComponent<EndPoint>();
 
 				_endPointPositions[objectType - 20] = currentPosition;
 				_endPointsCount++;
@@ -299,7 +295,6 @@ public class LevelBuilder2d : MonoBehaviour {
 				GameObject roadBeforeStartPoint = Instantiate(this.road, currentPosition, Quaternion.identity);
 
 				GameObject startPointGO = Instantiate(startPoint, currentPosition, Quaternion.Euler(new Vector3(0, 0, 90 * (objectType - 10))));
-				EnemySpawner spawner = startPointGO.GetComponent<EnemySpawner>();
 
 				roadBeforeStartPoint.transform.parent = objectCreated.transform;
 				startPointGO.transform.parent = objectCreated.transform;
@@ -311,7 +306,6 @@ public class LevelBuilder2d : MonoBehaviour {
 				GameObject roadBeforeEndPoint = Instantiate(this.road, currentPosition, Quaternion.identity);
 
 				GameObject endPointGO = Instantiate(endPoint, currentPosition, Quaternion.Euler(new Vector3(0, 0, 90 * (objectType - 20))));
-				EndPoint point = endPointGO.GetComponent<EndPoint>();
 
 				_endPointPositions[objectType - 20] = currentPosition;
 
@@ -354,14 +348,12 @@ public class LevelBuilder2d : MonoBehaviour {
 	/// Grid position is (row, column), the same order used when filling LevelGrid.
 	/// </summary>
 	public GameObject BuildCell(int objectType, Vector2Int gridPosition) {
-		Vector2Int coordinate = new Vector2Int(gridPosition.y - 1, _gridSize.x - gridPosition.x);
 		Vector3 currentPosition = ConvertGridPositionToWorld(gridPosition);
 
 		return CreateObjectInsideCellAtPosition(objectType, currentPosition);
 	}
 
 	public TowerController AddTower(TowerTypes towerType, int level, Vector2Int gridPosition, bool activate) {
-		Vector2Int coordinate = new Vector2Int(gridPosition.y - 1, _gridSize.x - gridPosition.x);
 		Vector3 position = ConvertGridPositionToWorld(gridPosition);
 		
 		GameObject towerPrefab = BuildTowersHelper.GetTowerPrefab(towerType);

@@ -31,16 +31,8 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) => button == 0 && mouseDown;
     }
 
-    public static class Screen
-    {
-        public static int width => 16;
-        public static int height => 10;
-    }
-
     public class Camera : Component
     {
-        public float orthographicSize = 5;
-
         public static Camera main => Object.FindObjectOfType(typeof(Camera)) as Camera;
 
         // The stand-in's screen is in world units.
